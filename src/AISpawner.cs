@@ -139,9 +139,7 @@ public class AISpawner : MonoBehaviour {
 		possibleSpawningValues.Add (new LaneArrangement (1, 1, 1, 0));
 		possibleSpawningValues.Add (new LaneArrangement (0, 1, 1, 1));
 		possibleSpawningValues.Add (new LaneArrangement (1, 0, 1, 1));
-		// This pattern repeats the one above, so lanes 2-4 are drawn twice as often as the other
-		// three-lane patterns.
-		possibleSpawningValues.Add (new LaneArrangement (0, 1, 1, 1));
+		possibleSpawningValues.Add (new LaneArrangement (1, 1, 0, 1));
 	}
 
 	void InitializeVehicles(){

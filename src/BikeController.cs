@@ -79,7 +79,7 @@ public class BikeController : MonoBehaviour {
 		//have to do this in update
 		HandleUserInteration();
 
-		secondsPassed = Time.time;
+		secondsPassed = Time.timeSinceLevelLoad;
 		time += Time.deltaTime;
 		if (time > targetTime) {
 			//Increases/Decreases Bike Speed Here
@@ -317,9 +317,11 @@ public class BikeController : MonoBehaviour {
 
 	/// <summary>
 	/// Disabling this component stops Update, so no further mission checks or speed increases run
-	/// after the game ends.
+	/// after the game ends; a call once disabled returns at once, so a run ends only once.
 	/// </summary>
 	private void EndGame(bool missionComplete){
+		if (!enabled)
+			return;
 		BroadcastMessage ("GameIsOver");
 		uicontroller.GameEnded (new GameEndStats (
 				(int)secondsPassed,

@@ -199,6 +199,7 @@ public class MenuUIController : MonoBehaviour {
 							HideBuyingObjects(SuzukiRemovableItems);
 						}
 						datamanger.BuyThisBike(currentBikeNo);
+						ChangeBike(currentBikeNo);
 							break;
 
 			case "Desert": datamanger.SetCurrency(datamanger.GetCurrency() - 1000);

@@ -105,17 +105,18 @@ public class UIControllerScript : MonoBehaviour {
 			int missionFigure = 50 + (gameController.GetCurrentMissionNumber() * 10);
 			missionLbl.text = missionFigure+"";
 			missionCurrLbl.text = missionFigure+"";
-			totalCurrLbl.text = (gameEndStats.currencyForSeconds + gameEndStats.currencyForNearMiss + gameEndStats.currencyForBestCombo + missionFigure)+"";
-			new DataManagerScript().SetCurrency(missionFigure);
+			int total = gameEndStats.currencyForSeconds + gameEndStats.currencyForNearMiss + gameEndStats.currencyForBestCombo + missionFigure;
+			totalCurrLbl.text = total+"";
+			new DataManagerScript().SetCurrency(new DataManagerScript().GetCurrency() + total);
 			
 			// Moves to the next mission while the current one is not the last.
 			if(gameController.GetTotalMission()-1 > gameController.GetCurrentMissionNumber()){
 				new DataManagerScript().SetCurrentmission(gameController.GetCurrentMissionNumber() +1);
 			}
 			else{
-				// From the last index, 29 of 30, this goes back to 24, so the final block of five
+				// From the last index, 29 of 30, this goes back to 25, so the final block of five
 				// repeats.
-				new DataManagerScript().SetCurrentmission(gameController.GetCurrentMissionNumber() - 5);
+				new DataManagerScript().SetCurrentmission(gameController.GetCurrentMissionNumber() - 4);
 			}
 		}
 		else{
@@ -124,7 +125,7 @@ public class UIControllerScript : MonoBehaviour {
 			missionCurrLbl.text = "0";
 			int currCurr = gameEndStats.currencyForSeconds + gameEndStats.currencyForNearMiss + gameEndStats.currencyForBestCombo;
 			totalCurrLbl.text = (currCurr)+"";
-			new DataManagerScript().SetCurrency(currCurr);
+			new DataManagerScript().SetCurrency(new DataManagerScript().GetCurrency() + currCurr);
 		}
 	}
 
