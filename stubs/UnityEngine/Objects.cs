@@ -2,7 +2,6 @@
 // with only the members that the game's scripts and the start call. Not Unity's code.
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 
 namespace UnityEngine
 {

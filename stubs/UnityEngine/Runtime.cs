@@ -19,6 +19,7 @@ namespace UnityEngine
 		static int? pendingLevel;
 		static bool pendingTap;
 
+		// The running scene's active objects, for the start's screen.
 		public static IEnumerable<GameObject> Objects => objects.Where(go => go.activeInHierarchy);
 
 		public static void Register(int level, Action builder) => builders[level] = builder;
@@ -42,6 +43,7 @@ namespace UnityEngine
 			scripts.Clear();
 			invokes.Clear();
 			touching.Clear();
+			pendingLevel = null;
 			Application.loadedLevel = level;
 			Time.timeSinceLevelLoad = 0;
 			builders[level]();
