@@ -36,7 +36,7 @@ namespace UnityEngine
 					script.started = false;
 				copy.Add(clone);
 			}
-			foreach (Transform child in original.transform.children.ToList())
+			foreach (Transform child in original.transform.children)
 				Clone(child.gameObject, copy.transform);
 			return copy;
 		}
@@ -79,7 +79,7 @@ namespace UnityEngine
 
 		public void SetActive(bool value) => activeSelf = value;
 
-		public IEnumerable<GameObject> Hierarchy() =>
+		internal IEnumerable<GameObject> Hierarchy() =>
 			transform.children.SelectMany(child => child.gameObject.Hierarchy()).Prepend(this);
 
 		public void BroadcastMessage(string methodName)
@@ -105,7 +105,7 @@ namespace UnityEngine
 	{
 		public GameObject gameObject { get; internal set; }
 
-		internal override bool Alive => !gone && (gameObject == null || gameObject.Alive);
+		internal override bool Alive => gameObject == null || gameObject.Alive;
 
 		public Transform transform => gameObject.transform;
 
