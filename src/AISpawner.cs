@@ -33,6 +33,10 @@ public class AISpawner : MonoBehaviour {
 		Invoke("Spawn", 3);
 	}
 
+	void OnDestroy () {
+		AIVehicleController.inactivatedDelegate -= new AIVehicleController.VehicleInactivated(InactiveThisGameObject);
+	}
+
 	void Spawn(){
 
 		// Picks one lane pattern at random; every pattern leaves at least one lane empty, so a

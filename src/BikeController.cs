@@ -317,11 +317,13 @@ public class BikeController : MonoBehaviour {
 
 	/// <summary>
 	/// Disabling this component stops Update, so no further mission checks or speed increases run
-	/// after the game ends; a call once disabled returns at once, so a run ends only once.
+	/// after the game ends; a call once disabled returns at once, so a run ends only once. A won run
+	/// is over too, so later collisions and trigger walls are ignored.
 	/// </summary>
 	private void EndGame(bool missionComplete){
 		if (!enabled)
 			return;
+		isGameOver = true;
 		BroadcastMessage ("GameIsOver");
 		uicontroller.GameEnded (new GameEndStats (
 				(int)secondsPassed,

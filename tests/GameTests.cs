@@ -211,6 +211,9 @@ public class GameTests
 		Assert.Contains("nextImage", screen);
 		Assert.Equal(5, Data.GetCurrentMission());
 		Assert.Equal(100 + int.Parse(Text("totalCurrLbl")), Data.GetCurrency());
+		Vehicle(Bike.position.x, 0);
+		Host.Do("wait 0.1");
+		Assert.Null(Shown("Ragdoll"));
 	}
 
 	[Fact]

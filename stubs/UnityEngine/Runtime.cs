@@ -37,6 +37,8 @@ namespace UnityEngine
 
 		public static void Load(int level)
 		{
+			foreach (MonoBehaviour s in scripts.ToList())
+				Call(s, "OnDestroy");
 			foreach (GameObject go in objects)
 				go.gone = true;
 			objects.Clear();
