@@ -69,7 +69,7 @@ public class AISpawner : MonoBehaviour {
 	void PutVehicleOnLane(float laneNo){
 		// Throws if the pool is empty; thirty pooled vehicles must cover everything on screen,
 		// with up to three taken per wave.
-		GameObject thisVehicle = vehicleList.Dequeue() as GameObject;
+		GameObject thisVehicle = vehicleList.Dequeue();
 		thisVehicle.GetComponent<AIVehicleController> ().isActivated = true;
 		thisVehicle.transform.position = new Vector3(laneNo, 0.15f, refObj.position.z);
 		// Random.Range with ints excludes the upper bound, giving 1 to 49, so the even case is 24
