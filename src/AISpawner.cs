@@ -66,17 +66,17 @@ public class AISpawner : MonoBehaviour {
 
 	}
 
-	void PutVehicleOnLane(float laneNo){
+	void PutVehicleOnLane(float lanePosition){
 		// Throws if the pool is empty; thirty pooled vehicles must cover everything on screen,
 		// with up to three taken per wave.
 		GameObject thisVehicle = vehicleList.Dequeue();
 		thisVehicle.GetComponent<AIVehicleController> ().isActivated = true;
-		thisVehicle.transform.position = new Vector3(laneNo, 0.15f, refObj.position.z);
+		thisVehicle.transform.position = new Vector3(lanePosition, 0.15f, refObj.position.z);
 		// Random.Range with ints excludes the upper bound, giving 1 to 49, so the even case is 24
 		// out of 49, a little under half.
 		int rand = Random.Range (1, 50);
-		if (laneNo == lane.Lane2 && rand % 2 == 0) {
-			thisVehicle.transform.position = new Vector3 (laneNo + 0.25f, 0.15f, refObj.position.z); 
+		if (lanePosition == lane.Lane2 && rand % 2 == 0) {
+			thisVehicle.transform.position = new Vector3 (lanePosition + 0.25f, 0.15f, refObj.position.z); 
 		}
 
 	}

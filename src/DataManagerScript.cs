@@ -55,8 +55,8 @@ public class DataManagerScript : MonoBehaviour {
 	public bool isThisEnvBought(string no){
 		if (ZPlayerPrefs.HasKey ("envcollection")) {
 			char[] token = {','};
-			string bikeCollection = ZPlayerPrefs.GetString("envcollection");
-			string[] words = bikeCollection.Split(token);
+			string envCollection = ZPlayerPrefs.GetString("envcollection");
+			string[] words = envCollection.Split(token);
 			foreach(string word in	words){
 				if (word == no){
 					return true;}

@@ -25,9 +25,9 @@ public class GameController : MonoBehaviour {
 		missionScript = this.gameObject.GetComponent<MissionScript>();
 		currentMission = missionScript.getCurrentMission();
 		datamanager = this.gameObject.GetComponent<DataManagerScript>();
-		int bi = datamanager.GetSelectedBikeNumber();
+		int selectedBike = datamanager.GetSelectedBikeNumber();
 		// The saved bike number must be a valid index into Bikes.
-		Bikes[bi].SetActive(true);
+		Bikes[selectedBike].SetActive(true);
 	}
 
 	public void GenerateEnvironmentPrefab()

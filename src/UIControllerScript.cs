@@ -102,10 +102,10 @@ public class UIControllerScript : MonoBehaviour {
 			reloadImage.gameObject.SetActive(false); 
 			// The mission reward is 50 plus 10 per mission index. Index 0 pays 50 and index 29
 			// pays 340.
-			int missionFigure = 50 + (gameController.GetCurrentMissionNumber() * 10);
-			missionLbl.text = missionFigure+"";
-			missionCurrLbl.text = missionFigure+"";
-			int total = gameEndStats.currencyForSeconds + gameEndStats.currencyForNearMiss + gameEndStats.currencyForBestCombo + missionFigure;
+			int missionReward = 50 + (gameController.GetCurrentMissionNumber() * 10);
+			missionLbl.text = missionReward+"";
+			missionCurrLbl.text = missionReward+"";
+			int total = gameEndStats.currencyForSeconds + gameEndStats.currencyForNearMiss + gameEndStats.currencyForBestCombo + missionReward;
 			totalCurrLbl.text = total+"";
 			new DataManagerScript().SetCurrency(new DataManagerScript().GetCurrency() + total);
 			
