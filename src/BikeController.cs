@@ -216,8 +216,6 @@ public class BikeController : MonoBehaviour {
 			
 			// End Game
 			EndGame(false);
-			// Set after EndGame so that later collisions and trigger walls are ignored.
-			isGameOver = true;
 
 			audioSource.Stop();
 			audioSource.PlayOneShot(accidentSound);
